@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using FensaLio.Db;
 using FensaLio.Services;
 using FensaLio.ViewModel;
 

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Views;
 using FensaLio.ViewModel;
 
 namespace FensaLio.Pages;

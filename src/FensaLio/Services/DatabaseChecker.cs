@@ -1,6 +1,3 @@
-using CommunityToolkit.Maui.Alerts;
-using CommunityToolkit.Maui.Core;
-using CommunityToolkit.Maui.Storage;
 using Microsoft.Maui.Storage;
 using System;
 using System.Collections.Generic;

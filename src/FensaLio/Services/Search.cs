@@ -80,7 +80,7 @@ public class Search
     private async Task LoadStopWords()
     {
         StopWordList = new List<string>();
-        List<StopWord> stopWords = await this.stopWordRepository.FetchAllAsync();
+        IEnumerable<StopWord> stopWords = await this.stopWordRepository.FetchAllAsync();
         foreach (StopWord word in stopWords)
         {
             StopWordList.Add(word.Word);

@@ -161,7 +161,7 @@ namespace FensaLio.ViewModel
             dl.TargetFileName = DatabaseChecker.GetFileName(langId);
             try
             {
-                await dl.Download();
+                await dl.Download(CancellationToken.None);
                 // The preference is switched only after Download returns without throwing.
                 UserPreferences.Language = langId;
                 var l = await this.languageRepository.FetchInstalledLanguageByLangIdAsync(langId);
@@ -216,7 +216,7 @@ namespace FensaLio.ViewModel
                         await DownloadLanguage(activatedLanguage.LanguageId);
                 }
 
-                await Shell.Current.GoToAsync(nameof(MainMenuPage));
+                await Shell.Current.GoToAsync(nameof(Pages.MainMenuPage));
             }
         }
 

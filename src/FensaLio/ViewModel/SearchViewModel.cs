@@ -176,7 +176,7 @@ public partial class SearchViewModel : ObservableObject
     async Task ShowProclamation(TProclamationElement proclamation)
     {
         // The saved search id travels with the bdnr so the page can refer back to this search.
-        await Shell.Current.GoToAsync($"{nameof(View.SearchProclamationPage)}?s={SearchId}&bdnr={proclamation.Bdnr}");
+        await Shell.Current.GoToAsync($"{nameof(Pages.SearchProclamationPage)}?s={SearchId}&bdnr={proclamation.Bdnr}");
     }
 
 }

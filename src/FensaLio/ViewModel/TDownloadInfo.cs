@@ -1,6 +1,5 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using LocalizationResourceManager.Maui;
@@ -10,7 +9,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Networking;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.ApplicationModel;
-using Java.IO;
 using Microsoft.Maui.Controls.Internals;
 using FensaLio.Repositories;
 using FensaLio.Services;

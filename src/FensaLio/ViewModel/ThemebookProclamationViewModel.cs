@@ -40,7 +40,7 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
 
     private ThemeBook themeBook;
     /// <summary>
-    /// Mixed sequence of subtitle (tbTitleType) and proclamation entries; position lookups compare
+    /// Mixed sequence of subtitle (tbSubtitleType) and proclamation entries; position lookups compare
     /// against Value, so a subtitle whose Value equals a bdnr would match first.
     /// </summary>
     private IEnumerable<ThemeBookItem> themeBookItems;
@@ -206,7 +206,7 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
         await this.readingPositionRepository.UpdateReadingPosition(EDocumentType.Themebook, this.themeBook.HeftNr, this.ParameterBdnr);
         
         // remember proclamation on which user has stopped
-        UserPreferences.ReadOnUrl = $"{nameof(FensaLio.View.ThemebookProclamationPage)}?t={themeBook.HeftNr}&bdnr={this.ParameterBdnr}";
+        UserPreferences.ReadOnUrl = $"{nameof(FensaLio.Pages.ThemebookProclamationPage)}?t={themeBook.HeftNr}&bdnr={this.ParameterBdnr}";
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
         if (currentIndex >= 0 )
         {
             ThemeBookItem element = this.themeBookItems.ElementAt(currentIndex);
-            if (element.Type == ElementType.tbTitleType)
+            if (element.Type == ElementType.tbSubtitleType)
             {
                 return element.Value;
             }
@@ -244,7 +244,7 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
         currentIndex++;
         if (currentIndex < this.themeBookItems.Count())
         {
-            if (this.themeBookItems.ElementAt(currentIndex).Type == ElementType.tbTitleType)
+            if (this.themeBookItems.ElementAt(currentIndex).Type == ElementType.tbSubtitleType)
             {
                 // skip subtitle
                 currentIndex++;
@@ -267,7 +267,7 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
         currentIndex--;
         if (currentIndex >= 0)
         {
-            if (this.themeBookItems.ElementAt(currentIndex).Type == ElementType.tbTitleType)
+            if (this.themeBookItems.ElementAt(currentIndex).Type == ElementType.tbSubtitleType)
             {
                 // skip subtitle
                 currentIndex--;

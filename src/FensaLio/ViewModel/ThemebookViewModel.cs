@@ -139,7 +139,7 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
         {
             // Two titles in a row produce no empty group; the second title replaces the first
             // because a group is closed only when it has elements.
-            if (items.Current.Type == ElementType.tbTitle)
+            if (items.Current.Type == ElementType.tbSubtitleType)
             {
                 // Close off previous group
                 if (currentElements.Count() > 0)

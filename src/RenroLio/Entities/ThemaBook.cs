@@ -1,6 +1,6 @@
 using SQLite;
 
-namespace RenroLio.Entities
+namespace FensaLio_Database_Creator.Entities
 {
     [Table("themebooks")]
     public class ThemeBook

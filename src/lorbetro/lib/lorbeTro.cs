@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RenroLio.Entities;
 
 #nullable enable
 namespace lorbetro.lib
