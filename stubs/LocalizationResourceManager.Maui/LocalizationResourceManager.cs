@@ -53,7 +53,7 @@ public class LocalizationResourceManager : ILocalizationResourceManager, INotify
 }
 
 /// <summary>{loc:Translate Key}: a binding to the manager's text for Key.</summary>
-[ContentProperty(nameof(Text))]
+[ContentProperty(nameof(Text)), AcceptEmptyServiceProvider]
 public class TranslateExtension : IMarkupExtension<BindingBase>
 {
     public string Text { get; set; } = string.Empty;
