@@ -30,6 +30,16 @@ namespace FensaLio
         }
 
         /// <summary>
+        /// The environment variable FENSALIO_SERVER (scheme, host and port) points a download
+        /// address at another server, keeping its path; unset, the address stays as written.
+        /// </summary>
+        public static string AtDownloadServer(string url)
+        {
+            string server = Environment.GetEnvironmentVariable("FENSALIO_SERVER");
+            return string.IsNullOrEmpty(server) ? url : server.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+
+        /// <summary>
         /// The supported language codes in lower case, matching the translation table headers.
         /// </summary>
         public static string AllLanguagesCommaSeparated

@@ -42,6 +42,7 @@ public sealed class AppHost
         SetDeviceService(typeof(Preferences), "SetDefault", new FilePreferences(dataFolder));
         SetDeviceService(typeof(FileSystem), "SetCurrent", new HostFileSystem(dataFolder));
         SetDeviceService(typeof(Connectivity), "SetCurrent", new HostConnectivity());
+        DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new HostFontNamedSizes());
 
         var host = new AppHost();
         DispatcherProvider.SetCurrent(new HostDispatcher(host.context));
@@ -286,8 +287,8 @@ public sealed class AppHost
                 case Image image:
                     parts.Add($"[{ImageName(image)}]");
                     break;
-                case Border or Frame when element.BackgroundColor != null && element.Parent is not SwipeView:
-                    parts.Add($"{{{ColorName(element.BackgroundColor)}}}");
+                case Border or Frame when ColorName(element.BackgroundColor) is string color:
+                    parts.Add($"{{{color}}}");
                     break;
             }
         }
@@ -329,9 +330,10 @@ public sealed class AppHost
 
     static string ImageName(Image image) => (image.Source as FileImageSource)?.File ?? "image";
 
-    static string ColorName(Color color) =>
+    /// <summary>The name of a named colour, such as a search tag's Red or Yellow; null for any other.</summary>
+    static string? ColorName(Color? color) =>
         typeof(Colors).GetFields(BindingFlags.Public | BindingFlags.Static)
-            .FirstOrDefault(f => f.GetValue(null) is Color c && c.ToArgbHex() == color.ToArgbHex())?.Name ?? color.ToArgbHex();
+            .FirstOrDefault(f => color != null && f.GetValue(null) is Color c && c.ToArgbHex() == color.ToArgbHex())?.Name;
 
     /// <summary>The WebView's page as text: its font size, paragraphs, bold as *…*, searched words as [...].</summary>
     static string HtmlAsText(string html)

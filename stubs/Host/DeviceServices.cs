@@ -74,3 +74,18 @@ sealed class HostConnectivity : IConnectivity
 
     public event EventHandler<ConnectivityChangedEventArgs>? ConnectivityChanged { add { } remove { } }
 }
+
+/// <summary>The sizes behind FontSize="Medium" and the other named sizes.</summary>
+sealed class HostFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small or NamedSize.Caption => 12,
+        NamedSize.Medium or NamedSize.Body => 16,
+        NamedSize.Subtitle => 18,
+        NamedSize.Large or NamedSize.Title => 22,
+        NamedSize.Header => 26,
+        _ => 14,
+    };
+}

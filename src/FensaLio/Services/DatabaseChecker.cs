@@ -67,7 +67,7 @@ public class DatabaseChecker
 
     public static string GetFileUrl(string langId)
     {
-        return "https://dl.textarchive.example/AppData/bddata." + langId + ".db3";
+        return Constants.AtDownloadServer("https://dl.textarchive.example/AppData/bddata." + langId + ".db3");
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ public class VersionManager
         // offline, later calls retry.
         if (Connectivity.Current.NetworkAccess == NetworkAccess.Internet && !alreadyLoaded)
         {
-            await LoadFromUriAsync("https://dl.readerapp.example/AppData/version.json");
+            await LoadFromUriAsync(Constants.AtDownloadServer("https://dl.readerapp.example/AppData/version.json"));
             // Set even when the download failed, because LoadFromUriAsync catches its own errors,
             // so a failed fetch is not retried.
             alreadyLoaded = true;

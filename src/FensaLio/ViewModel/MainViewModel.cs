@@ -114,8 +114,8 @@ namespace FensaLio.ViewModel
             var langDefList = lorbetro.lib.TLangDefContainer.GetActiveLanguageList();
             foreach (lorbetro.lib.TLangDef l in langDefList)
             {
-                if (DatabaseChecker.FileIsValidDatabase(l.Identifier) && (tmpId == "XX"))
-                    tmpId = l.Identifier;
+                if (DatabaseChecker.FileIsValidDatabase(DatabaseChecker.GetFileName(l.Identifier.ToLower())) && (tmpId == "XX"))
+                    tmpId = l.Identifier.ToLower();
             }
             return tmpId;
         }
