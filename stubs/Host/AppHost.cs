@@ -22,6 +22,7 @@ public sealed class AppHost
     readonly HostSynchronizationContext context = new();
     readonly List<(string Label, Action<string?> Act)> targets = new();
     TaskCompletionSource<bool>? pendingAlert;
+    Page? shown;
 
     public MauiApp MauiApp { get; private set; } = null!;
 
@@ -57,10 +58,32 @@ public sealed class AppHost
             ((IWindow)host.Window).Created();
             ((IWindow)host.Window).Activated();
             var shell = (Shell)host.Window.Page!;
-            ((IShellContentController)shell.CurrentItem.CurrentItem.CurrentItem).GetOrCreateContent();
+            shell.Navigated += (_, _) => host.OnNavigated();
+            host.shown = (Page)((IShellContentController)shell.CurrentItem.CurrentItem.CurrentItem).GetOrCreateContent();
         });
         return host;
     }
+
+    /// <summary>
+    /// As on a device, a page that another covers leaves the screen (Unloaded) and is loaded again
+    /// when it comes back.
+    /// </summary>
+    void OnNavigated()
+    {
+        var current = CurrentPage;
+        if (shown != null && shown != current && shown.IsLoaded)
+        {
+            Invoke(shown, "SendUnloaded");
+        }
+        if (!current.IsLoaded)
+        {
+            Invoke(current, "SendLoaded");
+        }
+        shown = current;
+    }
+
+    static void Invoke(VisualElement element, string method) =>
+        typeof(VisualElement).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes)!.Invoke(element, null);
 
     /// <summary>Essentials has no implementation on plain net10.0: install ours as a platform does.</summary>
     static void SetDeviceService(Type type, string method, object implementation) =>
