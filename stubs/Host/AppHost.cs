@@ -58,6 +58,7 @@ public sealed class AppHost
             ((IWindow)host.Window).Created();
             ((IWindow)host.Window).Activated();
             var shell = (Shell)host.Window.Page!;
+            shell.Handler = new HostViewHandler(mauiContext);
             shell.Navigated += (_, _) => host.OnNavigated();
             host.shown = (Page)((IShellContentController)shell.CurrentItem.CurrentItem.CurrentItem).GetOrCreateContent();
         });
@@ -395,5 +396,16 @@ public sealed class AppHost
         }
 
         protected override object CreatePlatformElement() => new();
+    }
+
+    /// <summary>The same for the window's page, whose handler lets the window answer alerts.</summary>
+    sealed class HostViewHandler : ViewHandler<IView, object>
+    {
+        public HostViewHandler(IMauiContext mauiContext) : base(new PropertyMapper<IView, HostViewHandler>())
+        {
+            SetMauiContext(mauiContext);
+        }
+
+        protected override object CreatePlatformView() => new();
     }
 }
