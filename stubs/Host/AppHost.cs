@@ -235,7 +235,7 @@ public sealed class AppHost
                 lines.Add($"[{ImageName(image)}]");
                 return;
         }
-        if (tap != null && element is View view)
+        if ((tap != null || element is Border or Frame && ColorName(((View)element).BackgroundColor) != null) && element is View view)
         {
             RenderTemplated(view, lines);
             return;
@@ -250,6 +250,8 @@ public sealed class AppHost
     {
         if (items is StructuredItemsView { Header: Element header })
         {
+            // As a platform does, the header view is placed under the list and takes its context.
+            header.Parent ??= items;
             Render(header, lines);
         }
         if (items.ItemsSource == null)
