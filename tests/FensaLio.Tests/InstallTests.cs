@@ -1,0 +1,93 @@
+using FensaLio.Repositories;
+using FensaLio.Services;
+using FensaLio.ViewModel;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace FensaLio.Tests;
+
+/// <summary>Installing and updating a language from the download server.</summary>
+public class InstallTests
+{
+    static readonly string NL = Environment.NewLine;
+
+    static int InstalledVersion(TestApp app, string langId)
+    {
+        int version = 0;
+        app.Host.Run(async () => version = (await app.Host.MauiApp.Services.GetRequiredService<InstalledLanguageRepository>()
+            .FetchInstalledLanguageByLangIdAsync(langId)).VersionInstalled);
+        return version;
+    }
+
+    [Fact]
+    public void TappingALanguageDownloadsItAndMakesItActive()
+    {
+        var app = TestApp.Start();
+
+        app.Host.Tap("fgermany");
+
+        Assert.Contains($"[fgermany.png]{NL}[icons8_ok_100.png]{NL}Deutsch", app.Screen);
+        Assert.Equal(1.0, app.ViewModel<MainViewModel>().DownloadInfo.DownloadProgress);
+        Assert.Equal("de", UserPreferences.Language);
+        Assert.True(File.Exists(Path.Combine(app.DataFolder, "bddata.de.db3")));
+        Assert.Equal(1, InstalledVersion(app, "de"));
+        Assert.Empty(app.Host.Errors);
+    }
+
+    static string ServerOfferingVersion2()
+    {
+        var folder = Directory.CreateTempSubdirectory("fensalio-sql-").FullName;
+        var sql = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "bddata.de.sql"));
+        File.WriteAllText(Path.Combine(folder, "bddata.de.sql"), sql.Replace("PRAGMA user_version = 1;", "PRAGMA user_version = 2;"));
+        return TestApp.StartServer(folder);
+    }
+
+    [Fact]
+    public void AHigherVersionOnTheServerIsMarkedAndTheUpdateDownloads()
+    {
+        var app = TestApp.Start();
+        app.Host.Tap("fgermany");
+
+        app.Restart(ServerOfferingVersion2());
+        Assert.Contains($"[icons8_update_100.png]{NL}Deutsch", app.Screen);
+
+        app.Host.Tap("fgermany");
+        Assert.Equal("Update", app.Host.Alert.Title);
+        app.Host.Answer(true);
+
+        Assert.Equal(2, InstalledVersion(app, "de"));
+        Assert.Equal("Main menu", app.Host.CurrentPage.Title);
+    }
+
+    [Fact]
+    public void WithUpdateNoticesOffTheUpdateIsNotOffered()
+    {
+        var app = TestApp.Start();
+        app.Host.Tap("fgermany");
+        UserPreferences.UpdateNotificationOff = true;
+
+        app.Restart(ServerOfferingVersion2());
+        app.Host.Tap("fgermany");
+
+        Assert.Null(app.Host.Alert);
+        Assert.Equal(1, InstalledVersion(app, "de"));
+        Assert.Equal("Main menu", app.Host.CurrentPage.Title);
+    }
+
+    [Fact]
+    public void AFailedDownloadShowsTheErrorAndKeepsTheActiveLanguage()
+    {
+        var app = TestApp.Start();
+        app.Host.Tap("fgermany");
+
+        app.Host.Tap("fnetherlands");
+        Assert.Equal("Error", app.Host.Alert.Title);
+        Assert.Equal("The language pack was not found on the server.", app.Host.Alert.Message);
+        app.Host.Answer(true);
+
+        Assert.Equal("de", UserPreferences.Language);
+        Assert.False(File.Exists(Path.Combine(app.DataFolder, "bddata.nl.db3")));
+        app.Host.Tap("fgermany");
+        Assert.Equal("Main menu", app.Host.CurrentPage.Title);
+    }
+}

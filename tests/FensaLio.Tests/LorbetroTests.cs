@@ -1,0 +1,107 @@
+using FensaLio.Entities;
+using lorbetro.lib;
+using Xunit;
+
+namespace FensaLio.Tests;
+
+/// <summary>The rules of the text library that reading, search and the database tools rest on.</summary>
+public class LorbetroTests
+{
+    [Theory]
+    [InlineData("0183a0200", "0183a", "0200")]
+    [InlineData("0183b", "0183b", "")]
+    [InlineData("01830200", "0183", "0200")]
+    [InlineData("018", "018", "")]
+    public void GetNumTakesFourDigitsAndAnABSuffixOffTheFront(string value, string number, string rest)
+    {
+        Assert.Equal(number, LorbeTro.GetNum(ref value));
+        Assert.Equal(rest, value);
+    }
+
+    [Fact]
+    public void BdnrListKeepsTheFirstOfEachNumberAndItsNeighbours()
+    {
+        var list = new BDNRList("0373037403730375a0376");
+
+        Assert.Equal(new[] { "0373", "0374", "0375a", "0376" }, list.GetArray());
+        Assert.Equal("", list.PreviousBdnr("0373"));
+        Assert.Equal("0375a", list.NextBdnr("0374"));
+        Assert.Equal("0374", list.PreviousBdnr("0375a"));
+        Assert.Equal("", list.NextBdnr("0376"));
+        Assert.Equal("", list.NextBdnr("9999"));
+        Assert.Equal("", list.PreviousBdnr("9999"));
+        Assert.Equal(0.5, list.GetPosition("0375a"));
+    }
+
+    static string[] Entries(string sections, string numbers) =>
+        new tbRec(TLangDefContainer.GetLanguageByIdentifier("de")) { tbSections = sections, tbKundgaben = numbers }
+            .tbEntries.GetEntries().Select(e => (e.eType == TTbEntry.tbSubtitleType ? "#" : "") + e.eBdnr).ToArray();
+
+    [Fact]
+    public void ThemebookContentsInterleaveSectionsWithNumbersAndKeepTheLeftovers()
+    {
+        Assert.Equal(new[] { "0182", "0183a", "#Intro", "0200" }, Entries("2#Intro#", "01820183a0200"));
+        Assert.Equal(new[] { "#Start", "0182", "#End" }, Entries("0#Start#1#End", "0182"));
+    }
+
+    [Fact]
+    public void ThemebookContentsStopAtAMalformedGroup()
+    {
+        Assert.Equal(new[] { "0182", "#Intro" }, Entries("1#Intro#x#Rest#", "01820183"));
+    }
+
+    [Theory]
+    [InlineData("0376", "8")]
+    [InlineData("0377", "9")]
+    [InlineData("0495", "9")]
+    [InlineData("5000b", "56")]
+    [InlineData("0300", "invalid")]
+    [InlineData("12x3", "invalid")]
+    public void BookNumberIsTheLabelOfTheRangeTheMessageFallsIn(string bdnr, string book)
+    {
+        Assert.Equal(book, new Proclamation { bdNR = bdnr }.getBookNumber());
+    }
+
+    [Theory]
+    [InlineData("en", 2001, 3, 3, "March 3rd 2001")]
+    [InlineData("en", 2001, 3, 12, "March 12th 2001")]
+    [InlineData("en", 2001, 3, 22, "March 22nd 2001")]
+    [InlineData("de", 1938, 3, 1, "1. März 1938")]
+    public void DatesFollowTheLanguagePatternWithTheEnglishOrdinal(string lang, int year, int month, int day, string text)
+    {
+        var proclamation = new Proclamation { bdDatum = new DateTime(year, month, day) };
+
+        Assert.Equal(text, proclamation.FormatDate(TLangDefContainer.GetLanguageByIdentifier(lang)));
+    }
+
+    [Fact]
+    public void TabFileGivesEachNumberOnceWithoutHtmlAndSelectsByList()
+    {
+        // The tools read a fixed Windows path; on Linux that is a plain file name in the working folder.
+        const string file = "D:\\Delphi\\autorun\\Data\\bd.DE.tab";
+        File.WriteAllLines(file, new[]
+        {
+            "0373\tDas erste Licht\tText eins",
+            "a line without a tab",
+            "0374\t<b>Morgenfriede</b>\tText zwei",
+            "0373\tdoppelt\tText drei",
+        });
+        try
+        {
+            var language = new TBDLanguage("de");
+
+            var all = language.FetchProclamations();
+            Assert.Equal(2, all.Count());
+            Assert.Equal("Das erste Licht", all.FetchProclamationByKey("0373").bdTitel);
+            Assert.Equal("Morgenfriede", all.FetchProclamationByKey("0374").bdTitel);
+            Assert.Equal("8", all.FetchProclamationByKey("0373").bdBuch);
+
+            var selected = language.FetchProclamations(new BDNRList("0374"));
+            Assert.Equal(new[] { "0374" }, selected.GetProclamationsKeys());
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+}
