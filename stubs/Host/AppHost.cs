@@ -84,7 +84,7 @@ public sealed class AppHost
     }
 
     static void Invoke(VisualElement element, string method) =>
-        typeof(VisualElement).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes)!.Invoke(element, null);
+        typeof(VisualElement).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, [typeof(bool)])!.Invoke(element, [false]);
 
     /// <summary>Essentials has no implementation on plain net10.0: install ours as a platform does.</summary>
     static void SetDeviceService(Type type, string method, object implementation) =>
@@ -130,8 +130,8 @@ public sealed class AppHost
     /// <summary>Taps the numbered target of the last screen; text goes into an entry.</summary>
     public void Tap(int number, string? text = null) => Run(() => targets[number - 1].Act(text));
 
-    /// <summary>Taps the first target of a fresh screen whose label contains the text.</summary>
-    public void Tap(string label)
+    /// <summary>Taps the first target of a fresh screen whose label contains the label.</summary>
+    public void Tap(string label, string? text = null)
     {
         Screen();
         var index = targets.FindIndex(t => t.Label.Contains(label, StringComparison.Ordinal));
@@ -139,7 +139,7 @@ public sealed class AppHost
         {
             throw new InvalidOperationException($"Nothing to tap labelled '{label}' on:\n{Screen()}");
         }
-        Tap(index + 1);
+        Tap(index + 1, text);
     }
 
     /// <summary>A swipe over the page: left shows the next message, right the previous.</summary>
