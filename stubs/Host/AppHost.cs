@@ -102,6 +102,7 @@ public sealed class AppHost
             {
                 return true;
             }
+            ReportProgress();
             quiet = context.IsIdle ? quiet + 1 : 0;
             if (quiet == 1)
             {
@@ -109,6 +110,29 @@ public sealed class AppHost
             }
             return quiet > 1;
         }, Errors);
+    }
+
+    /// <summary>Told of the progress of running work, such as a download, while it runs.</summary>
+    public Action<string>? Progress { get; set; }
+
+    string? lastProgress;
+
+    /// <summary>A progress bar shown only while work runs (it or its layout has IsVisible set) is reported as it moves.</summary>
+    void ReportProgress()
+    {
+        if (Progress == null || Shell.Current?.CurrentPage is not Page page)
+        {
+            return;
+        }
+        var bar = Descendants(page).OfType<ProgressBar>().FirstOrDefault(b =>
+            IsShown(b, page) && (b.IsSet(VisualElement.IsVisibleProperty) || b.Parent?.IsSet(VisualElement.IsVisibleProperty) == true));
+        var label = bar?.Parent is Layout layout ? layout.OfType<Label>().FirstOrDefault()?.Text : null;
+        var text = bar == null ? null : $"{label} {bar.Progress:P0}".Trim();
+        if (text != null && text != lastProgress)
+        {
+            Progress(text);
+        }
+        lastProgress = text;
     }
 
     /// <summary>Answers the alert that is waiting, then runs until the work has finished.</summary>
@@ -334,7 +358,7 @@ public sealed class AppHost
         }
     }
 
-    static bool IsShown(VisualElement element, View root)
+    static bool IsShown(VisualElement element, VisualElement root)
     {
         for (Element? e = element; e != null && e != root.Parent; e = e.Parent)
         {

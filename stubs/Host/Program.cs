@@ -6,6 +6,7 @@ using FensaLio.Host;
 var dataFolder = Environment.GetEnvironmentVariable("FENSALIO_DATA")
     ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FensaLio");
 var host = AppHost.Start(dataFolder);
+host.Progress = text => Console.WriteLine("  ... " + text);
 while (true)
 {
     Console.WriteLine(host.Screen());
