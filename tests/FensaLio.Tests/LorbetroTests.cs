@@ -104,4 +104,41 @@ public class LorbetroTests
             File.Delete(file);
         }
     }
+
+    [Fact]
+    public void ThemebookFileNamesAndMessageRecordsFollowTheirRules()
+    {
+        var themebook = new tbRec(TLangDefContainer.GetLanguageByIdentifier("de")) { tbHeftNr = "7a", tbTitel = "Licht/Wege" };
+        Assert.Equal("TB_DE_007a", themebook.tbFileName);
+        Assert.Equal("7a Licht_Wege", themebook.tbFileNameHumanReadable);
+        Assert.Equal("007_2", new tbRec(null) { tbHeftNr = "7/2" }.tbHeftNrCanonical);
+
+        var message = new bdRec(TLangDefContainer.GetLanguageByIdentifier("en")) { bdNR = "<i>0377</i> ", bdDatum = "22.03.1938" };
+        Assert.Equal("9", message.bdBuch);
+        Assert.Equal("March 22nd 1938", message.bdDatum);
+    }
+
+    [Fact]
+    public void TranslationsAndMessageDatesAreReadFromTheirTabFiles()
+    {
+        const string translations = "D:\\Delphi\\autorun\\Data\\Themenhefte_Master_Textfelder.tab";
+        const string dates = "D:\\Delphi\\autorun\\Data\\bd_datum.tab";
+        File.WriteAllLines(translations, new[] { "key\ten\tde", "TITLE\tTheme\tThema", "EMPTY\tEmpty\t-", "FALLBACK\tOnly English\t" });
+        File.WriteAllLines(dates, new[] { "0373\t01.03.1938", "a bad line", "0374\t32.13.1938" });
+        try
+        {
+            var translator = new TBDLanguage("de").GetTranslator();
+            Assert.Equal("Thema", translator.GetLL("TITLE"));
+            Assert.Equal("", translator.GetLL("EMPTY"));
+            Assert.Equal("Only English", translator.GetLL("FALLBACK"));
+            Assert.Equal("UNKNOWN", translator.GetLL("UNKNOWN"));
+
+            Assert.Equal(new DateTime(1938, 3, 1), Assert.Single(LorbeTro.GetBdDates()).Value);
+        }
+        finally
+        {
+            File.Delete(translations);
+            File.Delete(dates);
+        }
+    }
 }
