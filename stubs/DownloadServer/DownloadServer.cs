@@ -1,6 +1,7 @@
 // Stand-in for the app's download server, which these machines cannot reach. On start it builds
-// each sample language pack bddata.<lang>.db3 from the readable SQL bddata.<lang>.sql in its
-// folder, and serves /AppData/bddata.<lang>.db3 and /AppData/version.json on 127.0.0.1.
+// each sample language pack bddata.<lang>.db3 from the readable SQL in its folder (the tables
+// in schema.sql, the rows in bddata.<lang>.sql), and serves /AppData/bddata.<lang>.db3 and
+// /AppData/version.json on 127.0.0.1.
 using System.Net;
 using System.Text.Json;
 using SQLite;
@@ -15,10 +16,11 @@ public sealed class DownloadServer : IDisposable
 
     DownloadServer(int port, string sqlFolder)
     {
+        var schema = File.ReadAllText(Path.Combine(sqlFolder, "schema.sql"));
         foreach (var sqlFile in Directory.GetFiles(sqlFolder, "bddata.*.sql"))
         {
             var langId = Path.GetFileNameWithoutExtension(sqlFile).Split('.')[1].ToLowerInvariant();
-            versions[langId] = BuildPack(langId, File.ReadAllText(sqlFile));
+            versions[langId] = BuildPack(langId, schema + File.ReadAllText(sqlFile));
         }
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         listener.Start();

@@ -1,15 +1,6 @@
 -- Sample language pack 'de': two books (8 and 9), two themebooks, search words, one stop word.
--- Dates are stored as ticks, as sqlite-net does with storeDateTimeAsTicks.
+-- The tables come from schema.sql. Dates are stored as ticks, as sqlite-net does with storeDateTimeAsTicks.
 PRAGMA user_version = 1;
-CREATE TABLE proclamations (uid INTEGER PRIMARY KEY AUTOINCREMENT, bdnr VARCHAR(5), title VARCHAR(255), proclamation VARCHAR(65535), created BIGINT, bdnrnext VARCHAR, bdnrprev VARCHAR, translator_id INTEGER);
-CREATE INDEX proclamations_bdnr ON proclamations (bdnr);
-CREATE TABLE books (uid INTEGER PRIMARY KEY AUTOINCREMENT, bookid VARCHAR, bdfrom VARCHAR, bdto VARCHAR, bddatefrom BIGINT, bddateto BIGINT);
-CREATE TABLE translator (uid INTEGER PRIMARY KEY AUTOINCREMENT, translator_id VARCHAR, translator_name VARCHAR);
-CREATE TABLE searchwords (uid INTEGER PRIMARY KEY AUTOINCREMENT, Word VARCHAR, Bdnrs VARCHAR);
-CREATE TABLE stopwords (uid INTEGER PRIMARY KEY AUTOINCREMENT, Word VARCHAR);
-CREATE TABLE themebooks (uid INTEGER PRIMARY KEY AUTOINCREMENT, HeftNr VARCHAR, Titel VARCHAR, Subtitle VARCHAR);
-CREATE TABLE themebook_elements (uid INTEGER PRIMARY KEY AUTOINCREMENT, tid INTEGER, type INTEGER, value VARCHAR);
-
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0373', 'Das erste Licht', 'Das Licht kommt zu jedem, der es sucht.__Bewahre das Licht in deinem Herzen.>_Der Bote', 611308512000000000, '0374', '', 1); -- 1938-03-01
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0374', 'Morgenfriede', 'Der Friede beginnt am Morgen.__Schenke deinem Tag **Frieden**.>_Der Bote', 611314560000000000, '0375', '0373', 1); -- 1938-03-08
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0375', 'Licht und Friede', 'Wo Licht ist, folgt der Friede.__Das Herz kennt **Licht und Frieden** der Heimat.>_Der Bote', 611320608000000000, '0376', '0374', 1); -- 1938-03-15

@@ -1,15 +1,6 @@
 -- Sample language pack 'en': two books (8 and 9), two themebooks, search words, one stop word.
--- Dates are stored as ticks, as sqlite-net does with storeDateTimeAsTicks.
+-- The tables come from schema.sql. Dates are stored as ticks, as sqlite-net does with storeDateTimeAsTicks.
 PRAGMA user_version = 1;
-CREATE TABLE proclamations (uid INTEGER PRIMARY KEY AUTOINCREMENT, bdnr VARCHAR(5), title VARCHAR(255), proclamation VARCHAR(65535), created BIGINT, bdnrnext VARCHAR, bdnrprev VARCHAR, translator_id INTEGER);
-CREATE INDEX proclamations_bdnr ON proclamations (bdnr);
-CREATE TABLE books (uid INTEGER PRIMARY KEY AUTOINCREMENT, bookid VARCHAR, bdfrom VARCHAR, bdto VARCHAR, bddatefrom BIGINT, bddateto BIGINT);
-CREATE TABLE translator (uid INTEGER PRIMARY KEY AUTOINCREMENT, translator_id VARCHAR, translator_name VARCHAR);
-CREATE TABLE searchwords (uid INTEGER PRIMARY KEY AUTOINCREMENT, Word VARCHAR, Bdnrs VARCHAR);
-CREATE TABLE stopwords (uid INTEGER PRIMARY KEY AUTOINCREMENT, Word VARCHAR);
-CREATE TABLE themebooks (uid INTEGER PRIMARY KEY AUTOINCREMENT, HeftNr VARCHAR, Titel VARCHAR, Subtitle VARCHAR);
-CREATE TABLE themebook_elements (uid INTEGER PRIMARY KEY AUTOINCREMENT, tid INTEGER, type INTEGER, value VARCHAR);
-
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0373', 'The first light', 'The light comes to everyone who looks for it.__Keep the light in your heart.>_The messenger', 611308512000000000, '0374', '', 1); -- 1938-03-01
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0374', 'Morning peace', 'Peace begins in the morning.__Give **peace** to your day.>_The messenger', 611314560000000000, '0375', '0373', 1); -- 1938-03-08
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0375', 'Light and peace', 'Where light is, peace follows.__The heart knows the **light and the peace** of home.>_The messenger', 611320608000000000, '0376', '0374', 1); -- 1938-03-15

@@ -37,6 +37,7 @@ public class InstallTests
     static string ServerOfferingVersion2()
     {
         var folder = Directory.CreateTempSubdirectory("fensalio-sql-").FullName;
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "schema.sql"), Path.Combine(folder, "schema.sql"));
         var sql = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "bddata.de.sql"));
         File.WriteAllText(Path.Combine(folder, "bddata.de.sql"), sql.Replace("PRAGMA user_version = 1;", "PRAGMA user_version = 2;"));
         return TestApp.StartServer(folder);
