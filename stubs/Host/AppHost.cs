@@ -178,7 +178,7 @@ public sealed class AppHost
         }
     });
 
-    public void Back() => Run(() => _ = Shell.Current.GoToAsync(".."));
+    public void Back() => Run(async () => await Shell.Current.GoToAsync(".."));
 
     static IEnumerable<Element> Descendants(Element element)
     {

@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
 using FensaLio.Host;
-using Microsoft.Maui.Controls;
 using Xunit;
 
 // The app's state is static (Application.Current, Preferences): one test at a time.
@@ -59,7 +58,4 @@ sealed class TestApp
     public string Screen => Host.Screen();
 
     public T ViewModel<T>() => (T)Host.CurrentPage.BindingContext;
-
-    /// <summary>Navigates by a route the app uses.</summary>
-    public void GoTo(string route) => Host.Run(() => _ = Shell.Current.GoToAsync(route));
 }

@@ -13,9 +13,8 @@ namespace FensaLio.Repositories
         public InstalledLanguageRepository(UserDatabaseManager dbconn, VersionManager verManager)
         {
             db = dbconn;
-            // CreateTableAsync is not awaited, so table creation runs on after the constructor
-            // returns.
-            db.Connection.CreateTableAsync<UserInstalledLanguage>();
+            // The table is there before the constructor returns, so the first query finds it.
+            db.Connection.CreateTableAsync<UserInstalledLanguage>().Wait();
             versionManager = verManager;
         }
 

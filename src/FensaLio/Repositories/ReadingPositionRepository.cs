@@ -12,9 +12,8 @@ namespace FensaLio.Repositories
         public ReadingPositionRepository(UserDatabaseManager dbconn)
         {
             db = dbconn;
-            // CreateTableAsync is not awaited, so table creation runs on after the constructor
-            // returns.
-            db.Connection.CreateTableAsync<UserReadingPosition>();
+            // The table is there before the constructor returns, so the first query finds it.
+            db.Connection.CreateTableAsync<UserReadingPosition>().Wait();
         }
 
         /// <summary>

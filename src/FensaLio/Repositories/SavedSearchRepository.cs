@@ -15,8 +15,8 @@ namespace FensaLio.Repositories
         public SavedSearchRepository(UserDatabaseManager dbconn)
         {
             db = dbconn;
-            db.Connection.CreateTableAsync<UserSavedSearch>();
-            db.Connection.CreateTableAsync<UserSavedSearchItem>();
+            db.Connection.CreateTableAsync<UserSavedSearch>().Wait();
+            db.Connection.CreateTableAsync<UserSavedSearchItem>().Wait();
         }
 
         /// <summary>
