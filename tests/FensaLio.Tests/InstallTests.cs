@@ -34,22 +34,29 @@ public class InstallTests
         Assert.Empty(app.Host.Errors);
     }
 
-    static string ServerOfferingVersion2()
+    static readonly Lazy<string> ServerOfferingVersion2 = new(() =>
     {
         var folder = Directory.CreateTempSubdirectory("fensalio-sql-").FullName;
         File.Copy(Path.Combine(AppContext.BaseDirectory, "schema.sql"), Path.Combine(folder, "schema.sql"));
         var sql = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "bddata.de.sql"));
         File.WriteAllText(Path.Combine(folder, "bddata.de.sql"), sql.Replace("PRAGMA user_version = 1;", "PRAGMA user_version = 2;"));
         return TestApp.StartServer(folder);
+    });
+
+    /// <summary>Version 1 of de installed, then the app reopened while the server offers version 2.</summary>
+    static TestApp ReopenedWhileVersion2IsOffered(bool updateNoticesOff)
+    {
+        var app = TestApp.Start();
+        app.Host.Tap("fgermany");
+        UserPreferences.UpdateNotificationOff = updateNoticesOff;
+        app.Restart(ServerOfferingVersion2.Value);
+        return app;
     }
 
     [Fact]
     public void AHigherVersionOnTheServerIsMarkedAndTheUpdateDownloads()
     {
-        var app = TestApp.Start();
-        app.Host.Tap("fgermany");
-
-        app.Restart(ServerOfferingVersion2());
+        var app = ReopenedWhileVersion2IsOffered(updateNoticesOff: false);
         Assert.Contains($"[icons8_update_100.png]{NL}Deutsch", app.Screen);
 
         app.Host.Tap("fgermany");
@@ -63,11 +70,8 @@ public class InstallTests
     [Fact]
     public void WithUpdateNoticesOffTheUpdateIsNotOffered()
     {
-        var app = TestApp.Start();
-        app.Host.Tap("fgermany");
-        UserPreferences.UpdateNotificationOff = true;
+        var app = ReopenedWhileVersion2IsOffered(updateNoticesOff: true);
 
-        app.Restart(ServerOfferingVersion2());
         app.Host.Tap("fgermany");
 
         Assert.Null(app.Host.Alert);
