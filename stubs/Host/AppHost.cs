@@ -26,8 +26,6 @@ public sealed class AppHost
 
     public MauiApp MauiApp { get; private set; } = null!;
 
-    public Window Window { get; private set; } = null!;
-
     /// <summary>The alert waiting for an answer, if any.</summary>
     public AlertArguments? Alert { get; private set; }
 
@@ -53,11 +51,11 @@ public sealed class AppHost
             var mauiContext = new MauiContext(new HostServices(host.MauiApp.Services, host.OnAlert));
             var application = host.MauiApp.Services.GetRequiredService<IApplication>();
             ((Element)application).Handler = new HostHandler(mauiContext);
-            host.Window = (Window)application.CreateWindow(new ActivationState(mauiContext));
-            host.Window.Handler = new HostHandler(mauiContext);
-            ((IWindow)host.Window).Created();
-            ((IWindow)host.Window).Activated();
-            var shell = (Shell)host.Window.Page!;
+            var window = (Window)application.CreateWindow(new ActivationState(mauiContext));
+            window.Handler = new HostHandler(mauiContext);
+            ((IWindow)window).Created();
+            ((IWindow)window).Activated();
+            var shell = (Shell)window.Page!;
             shell.Handler = new HostViewHandler(mauiContext);
             shell.Navigated += (_, _) => host.OnNavigated();
             host.shown = (Page)((IShellContentController)shell.CurrentItem.CurrentItem.CurrentItem).GetOrCreateContent();
