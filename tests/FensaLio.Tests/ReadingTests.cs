@@ -108,19 +108,13 @@ public class ReadingTests
         Assert.EndsWith($"{NL}{NL}1 Licht", app.Host.Alert.Message);
     }
 
-    static void Search(TestApp app, string words)
-    {
-        app.Host.Tap("entry", words);
-        app.Host.Tap("Search");
-    }
-
     [Fact]
     public void SearchTagsEachWordAndListsTheMessagesAllCountedWordsHit()
     {
         var app = TestApp.WithLanguage();
         app.Host.Tap("Search");
 
-        Search(app, "licht herz und");
+        app.Search("licht herz und");
         var screen = app.Screen;
         Assert.Contains($"{{Green}} | licht (3){NL}{{Green}} | herz (4){NL}{{Red}} | und{NL}", screen);
         Assert.Contains($"0373 | Das erste Licht{NL}", screen);
@@ -128,7 +122,7 @@ public class ReadingTests
         Assert.EndsWith("0378 | Das stille Herz", screen);
         Assert.DoesNotContain("0379", screen);
 
-        Search(app, "li");
+        app.Search("li");
         Assert.Equal(screen.Replace("licht herz und", "li"), app.Screen);
     }
 
@@ -137,7 +131,7 @@ public class ReadingTests
     {
         var app = TestApp.WithLanguage();
         app.Host.Tap("Search");
-        Search(app, "licht herz");
+        app.Search("licht herz");
 
         app.Host.Tap("0375");
         var screen = app.Screen;

@@ -17,12 +17,10 @@ public class RulesTests
         var app = TestApp.WithLanguage();
         app.Host.Tap("Search");
 
-        app.Host.Tap("entry", "licht xyzzy");
-        app.Host.Tap("Search");
+        app.Search("licht xyzzy");
         Assert.EndsWith($"{{Green}} | licht (3){NL}{{Yellow}} | xyzzy", app.Screen);
 
-        app.Host.Tap("entry", "und licht");
-        app.Host.Tap("Search");
+        app.Search("und licht");
         Assert.EndsWith($"{{Red}} | und{NL}{{Green}} | licht (3){NL}[3] 0373 | Das erste Licht{NL}[4] 0375 | Licht und Friede{NL}[5] 0378 | Das stille Herz", app.Screen);
     }
 
@@ -31,8 +29,7 @@ public class RulesTests
     {
         var app = TestApp.WithLanguage();
         app.Host.Tap("Search");
-        app.Host.Tap("entry", "licht herz und");
-        app.Host.Tap("Search");
+        app.Search("licht herz und");
 
         var items = new List<string>();
         app.Host.Run(async () =>

@@ -57,5 +57,12 @@ sealed class TestApp
 
     public string Screen => Host.Screen();
 
+    /// <summary>On the search page: types the words and taps Search.</summary>
+    public void Search(string words)
+    {
+        Host.Tap("entry", words);
+        Host.Tap("Search");
+    }
+
     public T ViewModel<T>() => (T)Host.CurrentPage.BindingContext;
 }
