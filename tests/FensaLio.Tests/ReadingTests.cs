@@ -106,6 +106,12 @@ public class ReadingTests
         Assert.Contains($"Ruhe{NL}Der Friede beginnt am Morgen.", app.Screen);
         app.Host.Swipe(SwipeDirection.Right);
         Assert.EndsWith($"{NL}{NL}1 Licht", app.Host.Alert.Message);
+        app.Host.Answer(false);
+
+        app.Host.Back();
+        Assert.Empty(app.Host.Errors);
+        Assert.Contains($"Themebook 2{NL}", app.Screen);
+        Assert.Contains("» 0374 | Morgenfriede", app.Screen);
     }
 
     [Fact]

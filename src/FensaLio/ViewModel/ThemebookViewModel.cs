@@ -293,11 +293,12 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
         if (themeBook != null)
         {
             // If another book was opened since, for example from elsewhere in the app, the whole
-            // list is rebuilt for that book.
+            // list is rebuilt for that book. Run through the command, so the Loaded event that
+            // follows finds it running and does not load the list a second time.
             if (ParameterBook != UserPreferences.LastThemeBook)
             {
                 ParameterBook = UserPreferences.LastThemeBook;
-                await this.Initialize();
+                await InitializeCommand.ExecuteAsync(null);
             }
 
             // Refreshes the highlight to the stored reading position, which may have moved while
