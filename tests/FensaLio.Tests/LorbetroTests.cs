@@ -42,6 +42,7 @@ public class LorbetroTests
     {
         Assert.Equal(new[] { "0182", "0183a", "#Intro", "0200" }, Entries("2#Intro#", "01820183a0200"));
         Assert.Equal(new[] { "#Start", "0182", "#End" }, Entries("0#Start#1#End", "0182"));
+        Assert.Equal(new[] { "0182", "#Intro", "0183" }, Entries("1#Intro", "01820183"));
     }
 
     [Fact]
@@ -53,7 +54,7 @@ public class LorbetroTests
     [Theory]
     [InlineData("0376", "8")]
     [InlineData("0377", "9")]
-    [InlineData("0495", "9")]
+    [InlineData("0495", "10")]
     [InlineData("5000b", "56")]
     [InlineData("0300", "invalid")]
     [InlineData("12x3", "invalid")]
@@ -85,13 +86,15 @@ public class LorbetroTests
             "a line without a tab",
             "0374\t<b>Morgenfriede</b>\tText zwei",
             "0373\tdoppelt\tText drei",
+            "0375\tOhne Text",
         });
         try
         {
             var language = new TBDLanguage("de");
 
             var all = language.FetchProclamations();
-            Assert.Equal(2, all.Count());
+            Assert.Equal(3, all.Count());
+            Assert.Equal("", all.FetchProclamationByKey("0375").bdKundgabe);
             Assert.Equal("Das erste Licht", all.FetchProclamationByKey("0373").bdTitel);
             Assert.Equal("Morgenfriede", all.FetchProclamationByKey("0374").bdTitel);
             Assert.Equal("8", all.FetchProclamationByKey("0373").bdBuch);
@@ -112,9 +115,12 @@ public class LorbetroTests
         Assert.Equal("TB_DE_007a", themebook.tbFileName);
         Assert.Equal("7a Licht_Wege", themebook.tbFileNameHumanReadable);
         Assert.Equal("007_2", new tbRec(null) { tbHeftNr = "7/2" }.tbHeftNrCanonical);
+        Assert.Equal("007a", new tbRec(null) { tbHeftNr = "7a" }.tbHeftNrCanonical);
+        Assert.Equal("007a_2", new tbRec(null) { tbHeftNr = "7a/2" }.tbHeftNrCanonical);
 
         var message = new bdRec(TLangDefContainer.GetLanguageByIdentifier("en")) { bdNR = "<i>0377</i> ", bdDatum = "22.03.1938" };
         Assert.Equal("9", message.bdBuch);
+        Assert.Equal("10", new bdRec(null) { bdNR = "0443" }.bdBuch);
         Assert.Equal("March 22nd 1938", message.bdDatum);
     }
 
@@ -123,7 +129,7 @@ public class LorbetroTests
     {
         const string translations = "D:\\Delphi\\autorun\\Data\\Themenhefte_Master_Textfelder.tab";
         const string dates = "D:\\Delphi\\autorun\\Data\\bd_datum.tab";
-        File.WriteAllLines(translations, new[] { "key\ten\tde", "TITLE\tTheme\tThema", "EMPTY\tEmpty\t-", "FALLBACK\tOnly English\t" });
+        File.WriteAllLines(translations, new[] { "key\tEN\tDE", "TITLE\tTheme\tThema", "EMPTY\tEmpty\t-", "FALLBACK\tOnly English\t" });
         File.WriteAllLines(dates, new[] { "0373\t01.03.1938", "a bad line", "0374\t32.13.1938" });
         try
         {

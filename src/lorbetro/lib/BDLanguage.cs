@@ -195,7 +195,8 @@ namespace lorbetro.lib
                             bdRec newRecord = new bdRec(FLangDef!);
                             newRecord.bdNR = bdNr;
                             newRecord.bdTitel = tabInd[1];
-                            newRecord.bdKundgabe = tabInd[2];
+                            // A line without the text field gives an empty text.
+                            newRecord.bdKundgabe = tabInd.Length > 2 ? tabInd[2] : "";
                             // If a number appears more than once, the first record is kept,
                             // because the map ignores keys it already has.
                             map.AddProclamation(newRecord);

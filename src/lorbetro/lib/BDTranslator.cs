@@ -46,9 +46,8 @@ namespace lorbetro.lib
                     // which the check below relies on.
                     for (int i = 1; i < headerLine.Length; i++)
                     {
-                        // The header must be written in lower case here, because only the
-                        // identifier side is lowered.
-                        if (headerLine[i].Trim() == FLangDef.Identifier.Trim().ToLower())
+                        // Both sides are lowered, so the header may be written in either case.
+                        if (headerLine[i].Trim().ToLower() == FLangDef.Identifier.Trim().ToLower())
                         {
                             langColumnIndex = i;
                         }

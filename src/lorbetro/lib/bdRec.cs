@@ -94,8 +94,7 @@ namespace lorbetro.lib
             if ((nr >= 182 && nr <= 260)) return ("5/6");
             if ((nr >= 323 && nr <= 376)) return ("8");
             if ((nr >= 377 && nr <= 442)) return ("9");
-            // Two adjacent ranges both yield "9", so 377 to 495 all map to volume 9.
-            if ((nr >= 443 && nr <= 495)) return ("9");
+            if ((nr >= 443 && nr <= 495)) return ("10");
             if ((nr >= 543 && nr <= 585)) return ("12");
             if ((nr >= 586 && nr <= 636)) return ("13");
             if ((nr >= 637 && nr <= 683)) return ("14");

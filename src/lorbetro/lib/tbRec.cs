@@ -91,15 +91,15 @@ namespace lorbetro.lib
             if (d == -1)
             {
                 var res = result;
-                // prefix with zeros
-                while (res.Length<3) res = "0" + res;
+                // prefix with zeros until the leading digits are three, as in GetThemeBookNumber
+                while (res.TakeWhile(char.IsDigit).Count()<3) res = "0" + res;
                 return res.Replace('/', '_');
             }
 
             kw = result.Substring(0, d); sw = result.Substring(d+1);
 
             // prefix with zeros
-            while (kw.Length < 3) kw = "0" + kw;
+            while (kw.TakeWhile(char.IsDigit).Count() < 3) kw = "0" + kw;
             // fnR handles only the first "/"; the Replace catches any other slash in the rest of
             // the value.
             return LorbeTro.fnR(kw + "_" + sw, "/", "_").Replace('/','_');
@@ -140,7 +140,8 @@ namespace lorbetro.lib
                 if (!int.TryParse(LorbeTro.GetSharp(ref value), out data1)) return null;
                 result.Data1 = data1;
 
-                result.Data2 = (value.Contains("#")) ? LorbeTro.GetSharp(ref value) : value;
+                // Without a closing "#", GetSharp takes the rest and leaves value empty.
+                result.Data2 = LorbeTro.GetSharp(ref value);
             }
             else
             {
