@@ -1,4 +1,4 @@
--- Sample language pack 'de': two books (8 and 9), two themebooks, search words, one stop word.
+-- Sample language pack 'de': three books (8, 9 and 10, which has no messages yet), two themebooks, search words, one stop word.
 -- The tables come from schema.sql. Dates are stored as ticks, as sqlite-net does with storeDateTimeAsTicks.
 PRAGMA user_version = 1;
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0373', 'Das erste Licht', 'Das Licht kommt zu jedem, der es sucht.__Bewahre das Licht in deinem Herzen.>_Der Bote', 611308512000000000, '0374', '', 1); -- 1938-03-01
@@ -10,7 +10,8 @@ INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrpre
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0379', 'Abendruhe', 'Ruhe am Abend, und lass das Herz still sein.__Morgen ist ein neuer Tag.>_Der Bote', 611352576000000000, '0380', '0378', 2); -- 1938-04-21
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0380', 'Der lange Weg', 'Der Weg ist lang, doch jeder Schritt führt heim.__Fürchte die Ferne nicht.>_Der Bote', 611362944000000000, '', '0379', 2); -- 1938-05-03
 INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('8', '0323', '0376', 611308512000000000, 611326656000000000); -- 1938-03-01 to 1938-03-22
-INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('9', '0377', '0495', 611336160000000000, 611362944000000000); -- 1938-04-02 to 1938-05-03
+INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('9', '0377', '0442', 611336160000000000, 611362944000000000); -- 1938-04-02 to 1938-05-03
+INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('10', '0443', '0495', 611368992000000000, 611399232000000000); -- 1938-05-10 to 1938-06-14, none of its messages translated yet
 INSERT INTO translator (uid, translator_id, translator_name) VALUES (1, '1', 'Anna Beispiel');
 INSERT INTO translator (uid, translator_id, translator_name) VALUES (2, '2', 'Bernd Muster');
 INSERT INTO searchwords (Word, Bdnrs) VALUES ('LICHT', '037303750378');

@@ -10,7 +10,7 @@ INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrpre
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0379', 'Evening rest', 'Rest in the evening, and let the heart be still.__Tomorrow is another day.>_The messenger', 611352576000000000, '0380', '0378', 2); -- 1938-04-21
 INSERT INTO proclamations (bdnr, title, proclamation, created, bdnrnext, bdnrprev, translator_id) VALUES ('0380', 'The long road', 'The road is long, yet every step is a step home.__Do not fear the distance.>_The messenger', 611362944000000000, '', '0379', 2); -- 1938-05-03
 INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('8', '0323', '0376', 611308512000000000, 611326656000000000); -- 1938-03-01 to 1938-03-22
-INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('9', '0377', '0495', 611336160000000000, 611362944000000000); -- 1938-04-02 to 1938-05-03
+INSERT INTO books (bookid, bdfrom, bdto, bddatefrom, bddateto) VALUES ('9', '0377', '0442', 611336160000000000, 611362944000000000); -- 1938-04-02 to 1938-05-03
 INSERT INTO translator (uid, translator_id, translator_name) VALUES (1, '1', 'Anna Example');
 INSERT INTO translator (uid, translator_id, translator_name) VALUES (2, '2', 'Ben Sample');
 INSERT INTO searchwords (Word, Bdnrs) VALUES ('LIGHT', '037303750378');

@@ -1,4 +1,5 @@
 using FensaLio.Services;
+using FensaLio.ViewModel;
 using Microsoft.Maui.Controls;
 using Xunit;
 
@@ -27,7 +28,7 @@ public class ReadingTests
         app.Host.Tap("Books");
 
         Assert.Contains("Book | 8 | From | 0323 | To | 0376 | Period | from 1. März 1938 | 22. März 1938", app.Screen);
-        Assert.Contains("Book | 9 | From | 0377 | To | 0495 | Period | from 2. April 1938 | 3. Mai 1938", app.Screen);
+        Assert.Contains("Book | 9 | From | 0377 | To | 0442 | Period | from 2. April 1938 | 3. Mai 1938", app.Screen);
 
         app.Host.Tap("Book | 9");
         app.Host.Back();
@@ -61,6 +62,12 @@ public class ReadingTests
         app.Host.Tap("Book | 8");
         Assert.Contains("Die offene Tür", app.Screen);
         Assert.Contains("progress: 75 %", app.Screen);
+
+        // Book 10 has no messages in the pack: opening it leads back to the list.
+        app.Host.Back();
+        app.Host.Tap("Book | 10");
+        Assert.Equal("Books", app.Host.CurrentPage.Title);
+        Assert.Empty(app.Host.Errors);
     }
 
     [Fact]
@@ -147,6 +154,19 @@ public class ReadingTests
         app.Host.Swipe(SwipeDirection.Left);
         Assert.Contains("Das stille [Herz] hört das [Licht].", app.Screen);
         Assert.Contains("progress: 67 %", app.Screen);
+    }
+
+    [Fact]
+    public void SearchedWordsAreMarkedInTheTextAndNotInTheMarkup()
+    {
+        var app = TestApp.WithLanguage("fuk");
+        app.Host.Tap("Search");
+        app.Search("heart ear");
+        app.Host.Tap("0375");
+
+        var html = app.ViewModel<SearchProclamationViewModel>().BdKundgabeHtml;
+        Assert.Contains(".searchword { background-color: yellow; color: black; }", html);
+        Assert.Contains("The <span class=\"searchword\">h<span class=\"searchword\">ear</span>t</span> knows", html);
     }
 
     [Fact]

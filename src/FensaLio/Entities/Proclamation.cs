@@ -62,7 +62,7 @@ public class Proclamation
             case >= 182 and <= 260: return "5/6";
             case >= 323 and <= 376: return "8";
             case >= 377 and <= 442: return "9";
-            case >= 443 and <= 495: return "9";
+            case >= 443 and <= 495: return "10";
             case >= 543 and <= 585: return "12";
             case >= 586 and <= 636: return "13";
             case >= 637 and <= 683: return "14";

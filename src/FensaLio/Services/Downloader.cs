@@ -11,6 +11,7 @@ public class Downloader
     private string TemporaryFileName;
     public string FileUrl { get; set; }
     public string TargetFileName { get; set; }
+    private string PartFileName => TargetFileName + ".part";
     private int bufferSize = 8192;
     private long FileSize;
     private IProgressCallback c;
@@ -27,9 +28,9 @@ public class Downloader
         TemporaryFileName = Path.GetTempFileName();
         UpdateProgress(0, 1);
         c.OnSetLabel("Downloading...");
-        var httpClient = new HttpClient();
+        using var httpClient = new HttpClient();
 
-        var response = await httpClient.GetAsync(this.FileUrl);
+        using var response = await httpClient.GetAsync(this.FileUrl);
         if (!response.IsSuccessStatusCode) { throw new Exception(response.StatusCode.ToString()); }
         FileSize = response.Content.Headers.ContentLength ?? 0;
         // A missing or tiny Content-Length would make the progress meaningless, so about 36 Mb is
@@ -67,7 +68,7 @@ public class Downloader
             }
         }
         await MoveFileToDestination(token);
-        // Cleanup is skipped if an exception is thrown above, so the temporary file then remains.
+        // Cleanup is skipped if an exception is thrown above; the caller then calls it.
         Cleanup();
     }
 
@@ -77,15 +78,11 @@ public class Downloader
         c.OnSetLabel("Installing...");
         UpdateProgress(0, 1);
 
-        // The old database is deleted before copying. A cancellation during the copy leaves a
-        // partial target file, which FileIsValidDatabase would still accept because it only checks
-        // that the file exists.
-        if (File.Exists(TargetFileName))
-        { File.Delete(TargetFileName); }
-
+        // The copy goes to a file beside the target, which replaces the old database only once it
+        // is complete, so a cancellation or I/O error during the copy leaves the old one in place.
         using (var sourceStream = File.OpenRead(TemporaryFileName))
         {
-            using (var destinationStream = File.OpenWrite(TargetFileName))
+            using (var destinationStream = File.Create(PartFileName))
             {
                 long bytesRead = 0;
                 byte[] buffer = new byte[bufferSize];
@@ -110,6 +107,9 @@ public class Downloader
                 while (isMoreDataToRead);
             }
         }
+        if (File.Exists(TargetFileName))
+        { File.Delete(TargetFileName); }
+        File.Move(PartFileName, TargetFileName);
     }
 
 
@@ -132,6 +132,10 @@ public class Downloader
         if (File.Exists(TemporaryFileName))
         {
             File.Delete(TemporaryFileName);
+        }
+        if (File.Exists(PartFileName))
+        {
+            File.Delete(PartFileName);
         }
     }
 }

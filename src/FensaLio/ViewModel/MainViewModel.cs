@@ -127,7 +127,7 @@ namespace FensaLio.ViewModel
             if (clickedLanguage == null)
                 return;
 
-            if ((clickedLanguage.VersionInstalled >= 0) && (clickedLanguage.UpdateVersion > clickedLanguage.VersionInstalled))
+            if ((clickedLanguage.VersionInstalled > 0) && (clickedLanguage.UpdateVersion > clickedLanguage.VersionInstalled))
             {
                 if (await AskForUpdate())
                     await DownloadLanguage(clickedLanguage.LanguageId);
@@ -137,8 +137,8 @@ namespace FensaLio.ViewModel
             }
             else
             {
-                // -1 marks a language that has never been downloaded.
-                if (clickedLanguage.VersionInstalled == -1)
+                // -1 marks a language that has never been downloaded; 0, like -1, is not installed.
+                if (clickedLanguage.VersionInstalled <= 0)
                 {
                     if (await AskForDownloadPermission())
                     {

@@ -103,17 +103,15 @@ namespace FensaLio.ViewModel
         [RelayCommand]
         private async Task Initialize()
         {
-            // LoadBook throws if the book is unknown; that exception is not caught here, unlike
-            // the list fetch below.
-            await this.LoadBook(ParameterBook);
-
             try
             {
-                // The list is fetched again here, inside a try, so an empty range leads back to
-                // the previous page instead of surfacing the exception.
+                // LoadBook fetches the list as well, so it runs inside the try too: an empty range
+                // leads back to the previous page instead of surfacing the exception. An unknown
+                // book (ArgumentException from LoadBook) is not caught here.
+                await this.LoadBook(ParameterBook);
                 await FetchListForBook(ParameterBook);
             }
-            catch
+            catch (Exception ex) when (ex is not ArgumentException)
             {
                 await Shell.Current.GoToAsync("..");
                 return;

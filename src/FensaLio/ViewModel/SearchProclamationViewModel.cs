@@ -163,14 +163,16 @@ namespace FensaLio.ViewModel
 
 
         /// <summary>
-        /// Wraps every case-insensitive occurrence of searchPattern in wrapLeft and wrapRight, e.g.
-        /// "Licht" in "das licht" gives "das &lt;span&gt;licht&lt;/span&gt;" with the original
+        /// Wraps every case-insensitive occurrence of searchPattern in the text, not in markup, in
+        /// wrapLeft and wrapRight, e.g. "Licht" in "das licht" gives "das &lt;span&gt;licht&lt;/span&gt;" with the original
         /// casing kept.
         /// </summary>
         public static string WrapText(string input, string searchPattern, string wrapLeft, string wrapRight)
         {
-            // Escape characters in the searchPattern to handle special Regex characters
-            string escapedSearchPattern= Regex.Escape(searchPattern);
+            // Escape characters in the searchPattern to handle special Regex characters. A match
+            // inside a tag (a ">" follows before any "<") or inside the style sheet is skipped,
+            // so tags, attributes and spans inserted for earlier words stay intact.
+            string escapedSearchPattern= Regex.Escape(searchPattern) + "(?![^<>]*>)(?![^<]*</style>)";
 
             // Define the replacement text with the wrapping
             string replacement = wrapLeft + "$&" + wrapRight;

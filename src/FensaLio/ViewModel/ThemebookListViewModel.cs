@@ -90,13 +90,12 @@ public partial class ThemebookListViewModel : ObservableObject
 
         // scroll to last selected Themebook
         string lastThemebookId = UserPreferences.LastThemeBook;
-        // An empty preference means nothing was read yet, so there is no scrolling and no
-        // highlight.
-        if (lastThemebookId != "")
+        // An empty preference, or an empty list, means there is no scrolling and no highlight.
+        if (lastThemebookId != "" && Themebooks.Count > 0)
         {
             TThemebook? lastThemebook = Themebooks.FirstOrDefault(b => b.Identifier == lastThemebookId);
             // A stored id that no longer matches any booklet falls back to the first booklet and
-            // is written back. This indexes [0], so it assumes the list is not empty.
+            // is written back.
             if (lastThemebook == null)
             {
                 lastThemebook = Themebooks[0];
