@@ -164,8 +164,8 @@ namespace FensaLio.ViewModel
 
         /// <summary>
         /// Wraps every case-insensitive occurrence of searchPattern in the text, not in markup, in
-        /// wrapLeft and wrapRight, e.g. "Licht" in "das licht" gives "das &lt;span&gt;licht&lt;/span&gt;" with the original
-        /// casing kept.
+        /// wrapLeft and wrapRight, e.g. "Licht" in "das licht" gives
+        /// "das &lt;span&gt;licht&lt;/span&gt;" with the original casing kept.
         /// </summary>
         public static string WrapText(string input, string searchPattern, string wrapLeft, string wrapRight)
         {
