@@ -159,11 +159,11 @@ public class Proclamation
 
         // The day token is replaced before the month name is put in, so a "d" inside a month name
         // is not substituted.
-        string sb = LorbeTro.fnR(dtFormat, "d", date.Day.ToString());
+        string result = LorbeTro.fnR(dtFormat, "d", date.Day.ToString());
         // Monate is zero based, so January (Month 1) reads index 0 and the list needs 12 entries.
-        sb = LorbeTro.fnR(sb, "MMMM", LangDef.Monate[date.Month - 1]);
-        sb = LorbeTro.fnR(sb, "yyyy", date.Year.ToString());
-        return sb;
+        result = LorbeTro.fnR(result, "MMMM", LangDef.Monate[date.Month - 1]);
+        result = LorbeTro.fnR(result, "yyyy", date.Year.ToString());
+        return result;
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ public partial class ThemebookPage : ContentPage
 	{
 		InitializeComponent();
 		// Must follow InitializeComponent, since collectionView is null before it runs.
-		vm.cv = collectionView;
+		vm.collectionView = collectionView;
 		BindingContext = vm;
 	}
 }

@@ -99,16 +99,16 @@ namespace FensaLio.Repositories
             {
                 // Language ids are stored lower-cased, so both the lookup and the insert
                 // lower-case the identifier.
-                var impDB = await FetchInstalledLanguageByLangIdAsync(ele.Identifier.ToLower());
-                if (impDB == null)
+                var installedLanguage = await FetchInstalledLanguageByLangIdAsync(ele.Identifier.ToLower());
+                if (installedLanguage == null)
                 {
-                    impDB = new UserInstalledLanguage();
-                    impDB.LanguageId = ele.Identifier.ToLower();
-                    impDB.LanguageName = ele.LangName;
-                    impDB.LanguageFlag = ele.LangFlag;
+                    installedLanguage = new UserInstalledLanguage();
+                    installedLanguage.LanguageId = ele.Identifier.ToLower();
+                    installedLanguage.LanguageName = ele.LangName;
+                    installedLanguage.LanguageFlag = ele.LangFlag;
                     // -1 marks a language as known but not installed.
-                    impDB.VersionInstalled = -1;
-                    await StoreInstalledLanguageAsync(impDB);
+                    installedLanguage.VersionInstalled = -1;
+                    await StoreInstalledLanguageAsync(installedLanguage);
                 }
             }
         }

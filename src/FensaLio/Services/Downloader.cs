@@ -14,11 +14,11 @@ public class Downloader
     private string PartFileName => TargetFileName + ".part";
     private int bufferSize = 8192;
     private long FileSize;
-    private IProgressCallback c;
+    private IProgressCallback progressCallback;
 
     public Downloader(IProgressCallback callback)
     {
-        c = callback;
+        progressCallback = callback;
     }
 
     public async Task Download(CancellationToken token)
@@ -27,7 +27,7 @@ public class Downloader
         // partial target database.
         TemporaryFileName = Path.GetTempFileName();
         UpdateProgress(0, 1);
-        c.OnSetLabel("Downloading...");
+        progressCallback.OnSetLabel("Downloading...");
         using var httpClient = new HttpClient();
 
         using var response = await httpClient.GetAsync(this.FileUrl);
@@ -75,7 +75,7 @@ public class Downloader
 
     public async Task MoveFileToDestination(CancellationToken token)
     {
-        c.OnSetLabel("Installing...");
+        progressCallback.OnSetLabel("Installing...");
         UpdateProgress(0, 1);
 
         // The copy goes to a file beside the target, which replaces the old database only once it
@@ -118,12 +118,12 @@ public class Downloader
     /// </summary>
     private void UpdateProgress(long bytesRead, long fileSize)
     {
-        if (c == null) return;
+        if (progressCallback == null) return;
 
         double percentDone = ((double)bytesRead) / ((double)fileSize);
         if (percentDone < 0) { percentDone = 0; }
         if (percentDone > 1) { percentDone = 1; }
-        c.OnProgress(percentDone);
+        progressCallback.OnProgress(percentDone);
     }
 
 

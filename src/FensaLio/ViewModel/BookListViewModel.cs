@@ -117,10 +117,10 @@ namespace FensaLio.ViewModel
 				return;
 
 			// An id that is no longer in the list leaves the position unchanged.
-			TBook nlbook = this.Books.FirstOrDefault((b) => b.BookId == bookId);
-			if (nlbook != null)
+			TBook lastBook = this.Books.FirstOrDefault((b) => b.BookId == bookId);
+			if (lastBook != null)
 			{
-				int idx = Books.IndexOf(nlbook);
+				int idx = Books.IndexOf(lastBook);
 				// Scrolls without animation and centers the last book read.
 				if (idx >= 0)
 					this.collectionView.ScrollTo(idx, -1, ScrollToPosition.Center, false);

@@ -88,9 +88,9 @@ namespace FensaLio.ViewModel
             {
                 if (parts.ContainsKey("t"))
                 {
-                    var thb = await themeBookRepository.FetchByHeftNr(parts["t"]);
+                    var themeBook = await themeBookRepository.FetchByHeftNr(parts["t"]);
 
-                    if(thb != null)
+                    if(themeBook != null)
                         return true;
                 }
             }

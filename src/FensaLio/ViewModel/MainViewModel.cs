@@ -63,23 +63,23 @@ namespace FensaLio.ViewModel
             var entities = await languageRepository.FetchAll();
             foreach (var e in entities)
             {
-                TLanguage q = new TLanguage();
-                q.langId = e.LanguageId;
-                q.langName = e.LanguageName;
-                q.langFlag = e.LanguageFlag;
-                q.langInstalled = (e.VersionInstalled > 0);
-                q.langNotInstalled = !q.langInstalled;
+                TLanguage language = new TLanguage();
+                language.langId = e.LanguageId;
+                language.langName = e.LanguageName;
+                language.langFlag = e.LanguageFlag;
+                language.langInstalled = (e.VersionInstalled > 0);
+                language.langNotInstalled = !language.langInstalled;
                 // An update is flagged only for installed languages. Installed 3 with update 5
                 // gives true, while not installed (0 or -1) with update 5 gives false, so new
                 // languages show as downloads, not updates.
-                q.langHasUpdate = ((e.UpdateVersion > e.VersionInstalled) && (e.VersionInstalled > 0));
-                q.langPercentage = e.UpdatePercentage;
+                language.langHasUpdate = ((e.UpdateVersion > e.VersionInstalled) && (e.VersionInstalled > 0));
+                language.langPercentage = e.UpdatePercentage;
 
                 // The active language is kept out of Languages so it appears only in its own slot.
-                if (ActiveLangId == q.langId)
-                    this.ActiveLanguage = q;
+                if (ActiveLangId == language.langId)
+                    this.ActiveLanguage = language;
                 else
-                    NewLanguages.Add(q);
+                    NewLanguages.Add(language);
             }
             this.Languages = NewLanguages;
 
@@ -87,11 +87,11 @@ namespace FensaLio.ViewModel
             // "select" label fills the active slot.
             if (ActiveLangId == "XX")
             {
-                TLanguage q = new TLanguage();
-                q.langId = "XX";
-                q.langName = loc.GetValue("MainPage_Label_Select");
-                q.langFlag = "eu.png";
-                this.ActiveLanguage = q;
+                TLanguage language = new TLanguage();
+                language.langId = "XX";
+                language.langName = loc.GetValue("MainPage_Label_Select");
+                language.langFlag = "eu.png";
+                this.ActiveLanguage = language;
             }
         }
 
@@ -112,10 +112,10 @@ namespace FensaLio.ViewModel
         {
             string tmpId = "XX";
             var langDefList = lorbetro.lib.TLangDefContainer.GetActiveLanguageList();
-            foreach (lorbetro.lib.TLangDef l in langDefList)
+            foreach (lorbetro.lib.TLangDef langDef in langDefList)
             {
-                if (DatabaseChecker.FileIsValidDatabase(DatabaseChecker.GetFileName(l.Identifier.ToLower())) && (tmpId == "XX"))
-                    tmpId = l.Identifier.ToLower();
+                if (DatabaseChecker.FileIsValidDatabase(DatabaseChecker.GetFileName(langDef.Identifier.ToLower())) && (tmpId == "XX"))
+                    tmpId = langDef.Identifier.ToLower();
             }
             return tmpId;
         }
@@ -164,11 +164,11 @@ namespace FensaLio.ViewModel
                 await dl.Download(CancellationToken.None);
                 // The preference is switched only after Download returns without throwing.
                 UserPreferences.Language = langId;
-                var l = await this.languageRepository.FetchInstalledLanguageByLangIdAsync(langId);
+                var installedLanguage = await this.languageRepository.FetchInstalledLanguageByLangIdAsync(langId);
                 // Recording the offered version as installed clears langHasUpdate on the next
                 // rebuild. For example, installed 3 and offered 5 becomes 5 and 5.
-                l.VersionInstalled = l.UpdateVersion;
-                await languageRepository.StoreInstalledLanguageAsync(l);
+                installedLanguage.VersionInstalled = installedLanguage.UpdateVersion;
+                await languageRepository.StoreInstalledLanguageAsync(installedLanguage);
             }
             catch (Exception ex)
             {

@@ -290,12 +290,12 @@ namespace FensaLio.ViewModel
                 /**
                  * Wir holen uns den kompletten Datensatz des Übersetzers und nehmen uns von diesem den Namen.
                  */
-                Translator? tr  = await this.translatorRepository.FetchByIdAsync(proclamation.bdTranslatorId);
-                if (tr != null)
+                Translator? translator  = await this.translatorRepository.FetchByIdAsync(proclamation.bdTranslatorId);
+                if (translator != null)
                 {
                     // If no translator is found, the previous message's translator text stays
                     // visible.
-                    this.BdTranslator = String.Format(this.localizationManager.GetValue("ProclamationPage_Label_TranslatedBy", tr.TranslatorName));
+                    this.BdTranslator = String.Format(this.localizationManager.GetValue("ProclamationPage_Label_TranslatedBy", translator.TranslatorName));
                 }
                 string bookNumber = proclamation.getBookNumber();
                 string sdatum = proclamation.FormatDate(this.LangDef);

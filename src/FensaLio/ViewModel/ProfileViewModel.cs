@@ -58,25 +58,25 @@ namespace FensaLio.ViewModel
             var data = await this.installedLanguagesRepository.FetchAll();
             foreach(UserInstalledLanguage item in data)
             {
-                var vo = new TLanguageItem();
+                var languageItem = new TLanguageItem();
                 // Only languages with a positive installed version are listed; DeleteLanguage
                 // marks removed ones with -1 so they drop out here.
                 if (item.VersionInstalled > 0)
                 {
-                  vo.langId = item.LanguageId.ToLower();
-                  vo.flag = item.LanguageFlag;
-                  vo.name = item.LanguageName;
+                  languageItem.langId = item.LanguageId.ToLower();
+                  languageItem.flag = item.LanguageFlag;
+                  languageItem.name = item.LanguageName;
                   // Comparison is on the lowercased id, so the stored preference has to be
                   // lowercase to match.
-                  vo.isActive = (item.LanguageId.ToLower() == UserPreferences.Language);
+                  languageItem.isActive = (item.LanguageId.ToLower() == UserPreferences.Language);
                   // The active language cannot be deleted, because the reader depends on its
                   // database.
-                  vo.canDelete = !vo.isActive;
+                  languageItem.canDelete = !languageItem.isActive;
                   // An update is offered only when the available version is strictly higher than
                   // the installed one.
-                  vo.hasUpdate = (item.VersionInstalled < item.UpdateVersion);
-                  vo.filesize = DatabaseChecker.GetDatabaseSizeInMb(item.LanguageId);
-                  this.Languages.Add(vo);
+                  languageItem.hasUpdate = (item.VersionInstalled < item.UpdateVersion);
+                  languageItem.filesize = DatabaseChecker.GetDatabaseSizeInMb(item.LanguageId);
+                  this.Languages.Add(languageItem);
                 }
             }
 

@@ -86,18 +86,18 @@ namespace FensaLio.ViewModel
         [RelayCommand]
         public async Task Initialize()
         {
-            UserSavedSearch ss = await savedSearchRepository.FetchSearchByIdAsync(ParameterSearch);
-            if(ss == null)
+            UserSavedSearch savedSearch = await savedSearchRepository.FetchSearchByIdAsync(ParameterSearch);
+            if(savedSearch == null)
             {
                 throw new ArgumentException($"Cannot load search {ParameterSearch} from database");
             }
             // Results shorter than four characters are treated as holding no result at all, and
             // the page refuses to open such a search.
-            if(ss.Results.Length < 4)
+            if(savedSearch.Results.Length < 4)
             {
                 throw new ArgumentException($"Search {ParameterSearch} has no results and should never have been stored");
             }
-            searchRecord = ss; // remember in object search record
+            searchRecord = savedSearch; // remember in object search record
             proclamationList = new BDNRList(searchRecord.Results); // create list on results
 
             // The searched words are loaded once here and reused by every later LoadProclamation
@@ -122,42 +122,42 @@ namespace FensaLio.ViewModel
 
         public async Task LoadProclamation()
         {
-            Proclamation temp = await proclamationRepository.FetchProclamationAsync(ParameterBdnr);
-            if(temp == null)
+            Proclamation proclamation = await proclamationRepository.FetchProclamationAsync(ParameterBdnr);
+            if(proclamation == null)
             {
                 throw new ArgumentNullException("Cannot load proclamation " + ParameterBdnr + " from database");
             }
 
-            BdNr = temp.bdNR;
-            BdTitel = temp.bdTitel;
+            BdNr = proclamation.bdNR;
+            BdTitel = proclamation.bdTitel;
             // An empty string from the list means there is no neighbour, and FirstInList,
             // LastInList and the navigation commands all test for exactly that.
-            BdNext = CalcNextBdnr(temp.bdNR);
-            BdPrev = CalcPreviousBdnr(temp.bdNR);
+            BdNext = CalcNextBdnr(proclamation.bdNR);
+            BdPrev = CalcPreviousBdnr(proclamation.bdNR);
             // These flags are the strings "true" or "false", not bools, because the bound
             // properties are strings.
             FirstInList = (BdPrev == "" ? "true" : "false" );
             LastInList = (BdNext == "" ? "true" : "false");
             
-            Translator tr = await translatorRepository.FetchByIdAsync(temp.bdTranslatorId);
+            Translator translator = await translatorRepository.FetchByIdAsync(proclamation.bdTranslatorId);
             // The translator name goes to GetValue as a format argument, so the outer
             // String.Format gets no extra arguments.
-            BdTranslator = String.Format(loc.GetValue("ProclamationPage_Label_TranslatedBy", tr.TranslatorName));
+            BdTranslator = String.Format(loc.GetValue("ProclamationPage_Label_TranslatedBy", translator.TranslatorName));
 
-            BdKundgabeHtml = await new ProclamationToHtmlConverter(temp, "").ToHtml();
+            BdKundgabeHtml = await new ProclamationToHtmlConverter(proclamation, "").ToHtml();
 
             // ersetze suchbegriffe durch html angabe von farbe
-            foreach (UserSavedSearchItem ss in savedSearchItems)
+            foreach (UserSavedSearchItem item in savedSearchItems)
             {
                 // Only words that had hits are wrapped, so words with no results leave the text
                 // unchanged.
-                if(ss.ResultCount > 0)
-                    BdKundgabeHtml= WrapText(BdKundgabeHtml, ss.SearchWord, "<span class=\"searchword\">", "</span>");
+                if(item.ResultCount > 0)
+                    BdKundgabeHtml= WrapText(BdKundgabeHtml, item.SearchWord, "<span class=\"searchword\">", "</span>");
             }
             
             // pseudo-literatur bestimmen und angabe segnungsort anzeigen
-            string Buch = temp.getBookNumber();
-            string datum = temp.FormatDate(LangDef);
+            string Buch = proclamation.getBookNumber();
+            string datum = proclamation.FormatDate(LangDef);
             BdDatumUndBuch = string.Format(loc.GetValue("ProclamationPage_Label_Origin", datum, Buch));
         }
 

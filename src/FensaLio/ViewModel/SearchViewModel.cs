@@ -75,11 +75,11 @@ public partial class SearchViewModel : ObservableObject
             var liste = GetResultSummary(searchResults);
             var resultView = new System.Collections.ObjectModel.ObservableCollection<TProclamationElement>();
 
-            foreach (string s in liste.GetEnumerator())
+            foreach (string bdnr in liste.GetEnumerator())
             {
-                Proclamation? p = await proclamationRepository.FetchProclamationAsync(s);
+                Proclamation? proclamation = await proclamationRepository.FetchProclamationAsync(bdnr);
 
-                resultView.Add(new TProclamationElement(p.bdNR, p.bdTitel, false));
+                resultView.Add(new TProclamationElement(proclamation.bdNR, proclamation.bdTitel, false));
             }
 
             Proclamations = resultView;

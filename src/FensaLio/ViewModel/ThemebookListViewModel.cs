@@ -74,14 +74,14 @@ public partial class ThemebookListViewModel : ObservableObject
 
         foreach (FensaLio_Database_Creator.Entities.ThemeBook item in items)
         {
-            TThemebook an = new()
+            TThemebook themebook = new()
             {
                 Identifier = item.HeftNr,
                 Title = item.Titel,
                 Subtitle = item.Subtitle,
                 HasSubtitle = !String.IsNullOrEmpty(item.Subtitle)
             };
-            tempCollection.Add(an);
+            tempCollection.Add(themebook);
         }
 
         // The whole collection is replaced once instead of adding items one by one, so the bound
@@ -142,13 +142,13 @@ public partial class ThemebookListViewModel : ObservableObject
         await Shell.Current.GoToAsync("ThemebookPage?t=" + parameter.Identifier);
     }
 
-    public void Highlight(string thnr)
+    public void Highlight(string themebookId)
     {
         if (this.Themebooks is not null)
         {
             foreach (TThemebook book in this.Themebooks)
             {
-                book.IsHighlighted = (book.Identifier == thnr);
+                book.IsHighlighted = (book.Identifier == themebookId);
             }
         }
     }

@@ -147,11 +147,11 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
 
         if (this.ParameterBdnr == "")
         {
-            var v = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, this.themeBook.HeftNr);
+            var readingPosition = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, this.themeBook.HeftNr);
 
-            if (v != null)
+            if (readingPosition != null)
             {
-                this.ParameterBdnr = v.Position;
+                this.ParameterBdnr = readingPosition.Position;
             }
             else
             {
@@ -174,32 +174,32 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
     public async Task LoadProclamation()
     {
         // update page with selected bookmark
-        Proclamation prok = await proclamationRepository.FetchProclamationAsync(this.ParameterBdnr);
+        Proclamation proclamation = await proclamationRepository.FetchProclamationAsync(this.ParameterBdnr);
 
-        if (prok == null)
+        if (proclamation == null)
         {
             throw new ArgumentNullException("Cannot load proclamation " + this.ParameterBdnr + " from database");
         }
 
-        this.BdNr = prok.bdNR;
-        this.BdTitel = prok.bdTitel;
-        this.BdNext = this.CalcNextBdnr(prok.bdNR);
-        this.BdPrev = this.CalcPreviousBdnr(prok.bdNR);
+        this.BdNr = proclamation.bdNR;
+        this.BdTitel = proclamation.bdTitel;
+        this.BdNext = this.CalcNextBdnr(proclamation.bdNR);
+        this.BdPrev = this.CalcPreviousBdnr(proclamation.bdNR);
         // Kept as the strings "true"/"false" rather than bool; an empty neighbour means the ends
         // of this themebook, where Navigate offers the adjacent themebook instead.
         this.FirstInList = this.BdPrev == "" ? "true": "false";
         this.LastInList = this.BdNext == "" ? "true" : "false";
 
-        var translator = await translatorRepository.FetchByIdAsync(prok.bdTranslatorId);
+        var translator = await translatorRepository.FetchByIdAsync(proclamation.bdTranslatorId);
         // Throws a NullReferenceException if the translator id has no row.
         this.BdTranslator = String.Format(this.loc.GetValue("ProclamationPage_Label_TranslatedBy", translator.TranslatorName));
 
         var subtitle = this.FetchSubtitleFromPreviousThemebookItemsElement();
 
-        this.BdKundgabeHtml = await new ProclamationToHtmlConverter(prok, subtitle).ToHtml();
+        this.BdKundgabeHtml = await new ProclamationToHtmlConverter(proclamation, subtitle).ToHtml();
 
-        var bookname = prok.getBookNumber();
-        var date = prok.FormatDate(this.LangDef);
+        var bookname = proclamation.getBookNumber();
+        var date = proclamation.FormatDate(this.LangDef);
         this.BdDatumUndBuch = String.Format(this.loc.GetValue("ProclamationPage_Label_Origin", date, bookname));
 
         // update currently selected bookmark
@@ -406,9 +406,9 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
     /// <summary>
     /// Order matters: parameters must be set before Initialize reloads items and the proclamation.
     /// </summary>
-    private async Task SwitchThemebook(ThemeBook themebookItem, string bdnr)
+    private async Task SwitchThemebook(ThemeBook newThemeBook, string bdnr)
     {
-        this.ParameterThemebook = themebookItem.HeftNr;
+        this.ParameterThemebook = newThemeBook.HeftNr;
         this.ParameterBdnr = bdnr;      
 
         //save bookmark 
@@ -456,12 +456,12 @@ public partial class ThemebookProclamationViewModel : ObservableObject, IQueryAt
 
                     // Going backwards lands on the last proclamation, so reading continues
                     // seamlessly in reverse.
-                    var nextBdnr = await this.LastBdnrInThemebook(prevThemeBook);
+                    var lastBdnr = await this.LastBdnrInThemebook(prevThemeBook);
 
                     // update currently selected bookmark
-                    await this.readingPositionRepository.UpdateReadingPosition(EDocumentType.Themebook, prevThemeBook.HeftNr, nextBdnr);
+                    await this.readingPositionRepository.UpdateReadingPosition(EDocumentType.Themebook, prevThemeBook.HeftNr, lastBdnr);
 
-                    await SwitchThemebook(prevThemeBook, nextBdnr);
+                    await SwitchThemebook(prevThemeBook, lastBdnr);
                 }
             }
         }

@@ -37,7 +37,7 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
     private bool isLoading;
     [ObservableProperty]
     private double progress;
-    public CollectionView cv;
+    public CollectionView collectionView;
 
     public ThemebookViewModel(
         ThemeBookRepository trepo, 
@@ -100,10 +100,10 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
         // first group normally exists.
         if (ParameterBdnr == "")
         {
-            var rp = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
-            if (rp != null)
+            var readingPosition = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
+            if (readingPosition != null)
             {
-                ParameterBdnr = rp.Position;
+                ParameterBdnr = readingPosition.Position;
             }
             else
             {
@@ -262,8 +262,8 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
                 var currentElement = themebookElementGroup[j];
                 if (currentElement.Bdnr == bdnr || currentElement.Title == bdnr)
                 {
-                    // cv must be assigned by the page before this runs.
-                    cv.ScrollTo(0, i, ScrollToPosition.Center, false);
+                    // collectionView must be assigned by the page before this runs.
+                    collectionView.ScrollTo(0, i, ScrollToPosition.Center, false);
                     return;
                 }
             }
@@ -303,10 +303,10 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
 
             // Refreshes the highlight to the stored reading position, which may have moved while
             // the reader was on the proclamation page.
-            var rp = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
-            if (rp != null)
+            var readingPosition = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
+            if (readingPosition != null)
             {
-                ParameterBdnr = rp.Position;
+                ParameterBdnr = readingPosition.Position;
             }
             else
             {
@@ -324,10 +324,10 @@ public partial class ThemebookViewModel : ObservableObject, IQueryAttributable
     private async Task ReadOn()
     {
         // Nothing happens when no position has been stored for this book.
-        var rp = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
-        if (rp != null)
+        var readingPosition = await readingPositionRepository.FetchReadingPosition(EDocumentType.Themebook, themeBook.HeftNr);
+        if (readingPosition != null)
         {
-            await Shell.Current.GoToAsync($"ThemebookProclamationPage?t={themeBook.HeftNr}&bdnr={rp.Position}");
+            await Shell.Current.GoToAsync($"ThemebookProclamationPage?t={themeBook.HeftNr}&bdnr={readingPosition.Position}");
         }
     }
 }
