@@ -55,7 +55,7 @@ namespace FensaLio
         {
             // A null value throws here; the converter expects a colour string.
             var color = value.ToString();
-            return ToMauiColor(color); ;
+            return ToMauiColor(color);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -65,8 +65,7 @@ namespace FensaLio
 
         public Color ToMauiColor(string color)
         {
-            var result = new ColorTypeConverter().ConvertFromInvariantString(color);
-            return (Color)result;
+            return (Color)new ColorTypeConverter().ConvertFromInvariantString(color);
         }
     }
 }

@@ -27,8 +27,7 @@ namespace FensaLio.Repositories
             var item = db.Connection.Table<UserInstalledLanguage>().Where(l => l.LanguageId == langId);
             try
             {
-                var entity = await item.FirstAsync();
-                return entity;
+                return await item.FirstAsync();
             }
             catch
             {
@@ -82,7 +81,7 @@ namespace FensaLio.Repositories
                         // Ratio of the proclamation count to 7867, formatted as a percent with one
                         // decimal place; e.g. a count of 7867 gives 100.0 %, with the exact
                         // spacing depending on culture.
-                        double percentage = ((double)verinfo.ProclamationCount / 7867.0);
+                        double percentage = verinfo.ProclamationCount / 7867.0;
                         ele.UpdatePercentage = string.Format("{0,1:P1}", percentage);
                         await StoreInstalledLanguageAsync(ele);
                     }

@@ -44,8 +44,7 @@ namespace FensaLio.Repositories
                 sql.Remove(sql.Length - 1, 1);
                 sql.Append(")");
 
-                var result = await db.Connection.QueryAsync<Proclamation>(sql.ToString(), args.ToArray());
-                return result;
+                return await db.Connection.QueryAsync<Proclamation>(sql.ToString(), args.ToArray());
             }
             return null;
         }
@@ -68,14 +67,12 @@ namespace FensaLio.Repositories
         public async Task<Proclamation> FetchProclamationAsync(string bdnr)
         {
             // Null when no proclamation has this number.
-            var result = await db.Connection.Table<Proclamation>().Where(i => i.bdNR == bdnr).FirstOrDefaultAsync();
-            return result;
+            return await db.Connection.Table<Proclamation>().Where(i => i.bdNR == bdnr).FirstOrDefaultAsync();
         }
 
         public async Task<int> CountAsync()
         {
-            var count = db.Connection.Table<Proclamation>().CountAsync();
-            return await count;
+            return await db.Connection.Table<Proclamation>().CountAsync();
         }
     }
 }

@@ -65,8 +65,7 @@ namespace FensaLio.Repositories
         /// </summary>
         public async Task<IEnumerable<UserSavedSearchItem>> FetchSearchWordsAsync(UserSavedSearch item)
         {
-            var result = await db.Connection.Table<UserSavedSearchItem>().Where(x => x.ParentId == item.Id).ToListAsync();
-            return result;
+            return await db.Connection.Table<UserSavedSearchItem>().Where(x => x.ParentId == item.Id).ToListAsync();
         }
     }
 }

@@ -42,8 +42,7 @@ namespace FensaLio.Repositories
 
         public async Task<int> CountAsync()
         {
-            var count = db.Connection.Table<ThemeBook>().CountAsync();
-            return await count;
+            return await db.Connection.Table<ThemeBook>().CountAsync();
         }
 
     }

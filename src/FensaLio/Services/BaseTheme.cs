@@ -15,9 +15,8 @@ public class BaseTheme : IAppTheme
     public BaseTheme() 
     {
         int FontSize = UserPreferences.HtmlFontSize;
-        // This value is always overwritten below; the stored preference is then used directly as
-        // the index 0..2, and anything else falls back to 1.
-        FontSizeSetting = Array.IndexOf(HtmlFontSizes, FontSize);
+        // The stored preference is used directly as the index 0..2, and anything else falls back
+        // to 1.
         if (FontSize < 0 || FontSize > 2) { FontSizeSetting = 1; }
         else { FontSizeSetting = FontSize; }
     }
@@ -33,9 +32,8 @@ public class BaseTheme : IAppTheme
     {
         get
         {
-            // A scale of 1 leaves the HTML size unchanged; for example, step 1 gives 15.
-            double scale = 1;
-            return (int)Math.Round(HtmlFontSizes[FontSizeSetting] * scale);
+            // For example, step 1 gives 15.
+            return HtmlFontSizes[FontSizeSetting];
         }
     }
 

@@ -120,7 +120,7 @@ public class Downloader
     {
         if (progressCallback == null) return;
 
-        double percentDone = ((double)bytesRead) / ((double)fileSize);
+        double percentDone = (double)bytesRead / fileSize;
         if (percentDone < 0) { percentDone = 0; }
         if (percentDone > 1) { percentDone = 1; }
         progressCallback.OnProgress(percentDone);

@@ -309,7 +309,7 @@ namespace FensaLio.ViewModel
           int idx = this.BdnrToIndex(this.ParameterBdnr);
           // Index over count, so the last entry never reaches 1.0; with 10 entries the last gives
           // 9/10 = 0.9.
-          this.Progress = ((double)idx) / (double)this.liste!.Count;
+          this.Progress = (double)idx / this.liste!.Count;
         }
         
         /*

@@ -154,7 +154,7 @@ namespace lorbetro.lib
         {
             // Counts only non-blank lines, so empty or whitespace-only lines are not counted as
             // proclamations.
-            var fileName = $"D:\\Delphi\\autorun\\Data\\bd.{FLangDef!.Identifier.ToUpper()}.tab";
+            var fileName = $"{Constants.DIR_DATA}\\bd.{FLangDef!.Identifier.ToUpper()}.tab";
             var count = 0;
 
             using (var reader = new StreamReader(fileName))
@@ -177,7 +177,7 @@ namespace lorbetro.lib
             // Reading stops as soon as this reaches zero. Lines after that point are never read.
             int toLoad = selector.ProclamationsToLoad();
 
-            var fileName = $"D:\\Delphi\\autorun\\Data\\bd.{FLangDef!.Identifier.ToUpper()}.tab";
+            var fileName = $"{Constants.DIR_DATA}\\bd.{FLangDef!.Identifier.ToUpper()}.tab";
 
             ProclamationMap map = new ProclamationMap();
             using (var reader = new StreamReader(fileName))
@@ -306,7 +306,7 @@ namespace lorbetro.lib
 
         private ThemeBookMap LoadThemebooks()
         {
-            var fileName = $"D:\\Delphi\\autorun\\Data\\themen.{FLangDef!.Identifier.ToUpper()}.tab";
+            var fileName = $"{Constants.DIR_DATA}\\themen.{FLangDef!.Identifier.ToUpper()}.tab";
 
             ThemeBookMap map = new ThemeBookMap();
             var lineNo = 0;

@@ -16,7 +16,7 @@ namespace lorbetro.lib
         public BDTranslator(TLangDef lang)
         {
             FLangDef = lang;
-            string filePath = @"D:\Delphi\autorun\Data\Themenhefte_Master_Textfelder.tab";
+            string filePath = Constants.fn_BD_TRANSLATIONS;
             translations = LoadTranslations(filePath);
         }
 
@@ -51,7 +51,7 @@ namespace lorbetro.lib
                         {
                             langColumnIndex = i;
                         }
-                        if (headerLine[i].Trim().ToLower() == "EN".Trim().ToLower())
+                        if (headerLine[i].Trim().ToLower() == "en")
                         {
                             enColumnIndex = i;
                         }

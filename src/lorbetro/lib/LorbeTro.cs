@@ -24,7 +24,7 @@ namespace lorbetro.lib
         {
             if (BDDATES == null)
             {
-                string filePath = @"D:\Delphi\autorun\Data\bd_datum.tab";
+                string filePath = Constants.fn_BD_DATUM_TAB;
 
                 BDDATES = new Dictionary<string, DateTime>();
 

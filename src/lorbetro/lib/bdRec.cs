@@ -86,9 +86,7 @@ namespace lorbetro.lib
         /// </summary>
         public string getBookNumber() 
         {
-            var id = 0;
-            if (!Int32.TryParse(bdNR, out id)) return ("invalid");
-            int nr = id;
+            if (!Int32.TryParse(bdNR, out var nr)) return ("invalid");
             // Ranges are tested top to bottom and the first match wins, so where two ranges touch,
             // as at 7672, the earlier one decides.
             if ((nr >= 182 && nr <= 260)) return ("5/6");
