@@ -6,7 +6,7 @@ using System.Text;
 
 namespace FensaLio.Repositories
 {
-    public class TempBdnrList
+    public class BdnrRow
     {
         public string bdnr { get; set; }
     }
@@ -53,11 +53,11 @@ namespace FensaLio.Repositories
         {
             // Both bounds are inclusive and bdnr is compared as text, so both the range and the
             // order are lexical.
-            var tmpresult = await db.Connection
-                .QueryAsync<TempBdnrList>("SELECT bdnr FROM proclamations WHERE bdnr >= ? AND bdnr <= ? ORDER BY bdnr",
+            var rows = await db.Connection
+                .QueryAsync<BdnrRow>("SELECT bdnr FROM proclamations WHERE bdnr >= ? AND bdnr <= ? ORDER BY bdnr",
                 frombdnr, tobdnr);
             BDNRList result = new BDNRList("");
-            foreach (var ele in tmpresult)
+            foreach (var ele in rows)
             {
                 result.Add( ele.bdnr );
             }
